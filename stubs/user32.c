@@ -43,7 +43,7 @@ int ShowWindow(Window w, int cmd)
     return XSync(dpy, False);
 }
 
-/* TransLabel also passes SWP_NOMOVE | SWP_NOSIZE | SWP_NOZORDER. */
+/* TransLabel passes SWP_SHOWWINDOW or SWP_HIDEWINDOW, with SWP_NOMOVE | SWP_NOSIZE | SWP_NOZORDER. */
 int SetWindowPos(Window w, Window after, int x, int y, int cx, int cy, unsigned flags)
 {
     return ShowWindow(w, flags & 0x40);
