@@ -104,7 +104,7 @@ namespace VideoWatermark
                         // The overlay's background paints in the button-face system color, so
                         // keying that color out leaves only the label's text visible over what
                         // lies beneath.
-                        API.SetLayeredWindowAttributes(m_hDialog, API.GetSysColor(API.COLOR.BTNFACE), (byte)(0), (uint)API.LWA.LWA_COLORKEY);
+                        API.SetLayeredWindowAttributes(m_hDialog, API.GetSysColor(API.COLOR.BTNFACE), 0, (uint)API.LWA.LWA_COLORKEY);
 
                         // Moves the rectangle to the overlay's own coordinates, then trims 2
                         // pixels each side and 4 top and bottom, e.g. a 100x20 label gives 2,4 to
